@@ -19,3 +19,42 @@ public struct ServerLog
 
 	public OSCServer server;
 }
+
+/// <summary>
+/// Steers this ship from OSC messages sent to its port: the first argument of the newest message
+/// becomes receiveButton (1 turns right, 2 thrusts, 3 turns left, 0 stops).
+/// </summary>
+public class SApaceShipOSCReceiver : MonoBehaviour
+{
+	public int port;
+
+	private ServerLog servers;
+	private int handled;
+
+	void Start () {
+		servers = new ServerLog { server = new OSCServer (port), packets = new List<OSCPacket> (), log = new List<string> () };
+		servers.server.PacketReceivedEvent += OnPacketReceived;
+	}
+
+	// Called on the server's thread.
+	void OnPacketReceived (OSCServer sender, OSCPacket packet) {
+		lock (servers.packets) {
+			servers.packets.Add (packet);
+			servers.log.Add (packet.Address + " " + string.Join (" ", packet.Data));
+		}
+	}
+
+	void Update () {
+		lock (servers.packets) {
+			if (servers.packets.Count == handled) return;
+			handled = servers.packets.Count;
+			OSCPacket newest = servers.packets [handled - 1];
+			if (newest.Data.Count > 0 && (newest.Data [0] is int || newest.Data [0] is float))
+				GetComponent<spaceship> ().receiveButton = System.Convert.ToInt32 (newest.Data [0]);
+		}
+	}
+
+	void OnDestroy () {
+		servers.server.Close ();
+	}
+}

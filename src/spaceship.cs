@@ -67,6 +67,12 @@ public class spaceship : MonoBehaviour {
 	// Méthode de Start
 	void Start () {
 
+		// Only the players chosen in the title menu play.
+		if (player_id > title_selector.NbPlayers) {
+			gameObject.SetActive (false);
+			return;
+		}
+
 		// Calcul de l'angle de départ du vaisseau
 		Vector3 diff = new Vector3(-1.0f * transform.position.x,
 		                           -1.0f * transform.position.y,
