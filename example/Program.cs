@@ -110,8 +110,9 @@ public static class Levels {
 			Make (bodies [i], bodyPlaces [i, 0], bodyPlaces [i, 1], bodies [i] == "sun" ? "sun_regular" : bodies [i], radius)
 				.AddComponent<planet> ().mass = bodyPlaces [i, 2];
 		}
-		sun face = GameObject.Find ("sun").AddComponent<sun> ();
-		face.sun_regular = GameObject.Find ("sun").GetComponent<SpriteRenderer> ().sprite;
+		GameObject star = GameObject.Find ("sun");
+		sun face = star.AddComponent<sun> ();
+		face.sun_regular = star.GetComponent<SpriteRenderer> ().sprite;
 		face.sun_laught = Art ("sun_laught");
 		face.sun_sad = Art ("sun_sad");
 		Make ("explosion", 9999, 9999, "explosion");
