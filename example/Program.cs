@@ -126,7 +126,8 @@ public static class Levels {
 				elements [i] = Make ("element" + n + "-" + i, (n % 2 == 1 ? -7.6f : 5.5f) + i * 0.3f, n <= 2 ? 4.7f : -4.7f, "item" + i);
 				elements [i].SetActive (false);
 			}
-			Make ("collection" + n, 0, 0).AddComponent<collection> ().elements = elements;
+			GameObject pack = Make ("collection" + n, 0, 0);
+			pack.AddComponent<collection> ().elements = elements;
 
 			GameObject o = Make ("ship" + n, shipPlaces [n - 1, 0], shipPlaces [n - 1, 1], "ship", 0.3f);
 			o.tag = "player";
@@ -138,7 +139,7 @@ public static class Levels {
 			ship.planetery_constant = 0.0005f;
 			ship.planetary_closeness = 2;
 			ship.respawn_time = 2;
-			ship.collection = GameObject.Find ("collection" + n);
+			ship.collection = pack;
 			ship.UpKey = shipKeys [n - 1, 0];
 			ship.LeftKey = shipKeys [n - 1, 1];
 			ship.RightKey = shipKeys [n - 1, 2];

@@ -61,25 +61,27 @@ namespace UnityEngine
 		/// <summary>Quitting: every behaviour hears it, then the renderers go out of view and the objects go.</summary>
 		public static void Quit()
 		{
-			foreach (var b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList()) Send(b, "OnApplicationQuit");
+			foreach (var b in objects.SelectMany(Behaviours).ToList()) Send(b, "OnApplicationQuit");
 			foreach (var r in visible.ToList()) Message(r.gameObject, "OnBecameInvisible");
 			Destroy();
 		}
 
 		static void Destroy()
 		{
-			foreach (var b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(started.Contains).ToList()) Send(b, "OnDestroy");
+			foreach (var b in objects.SelectMany(Behaviours).Where(started.Contains).ToList()) Send(b, "OnDestroy");
 			objects.Clear();
 			started.Clear();
 			touching.Clear();
 			visible.Clear();
 		}
 
+		static IEnumerable<MonoBehaviour> Behaviours(GameObject o) => o.components.OfType<MonoBehaviour>();
+
 		static List<T> Active<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>()).ToList();
 
 		static void Message(GameObject o, string method, params object[] args)
 		{
-			foreach (var b in o.components.OfType<MonoBehaviour>().ToList()) Send(b, method, args);
+			foreach (var b in Behaviours(o).ToList()) Send(b, method, args);
 		}
 
 		// Like the engine, calls the method by name, private or public, where the behaviour has it.
