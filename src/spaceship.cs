@@ -86,6 +86,7 @@ public class spaceship : MonoBehaviour {
 
 		// Mise à 0 de variables
 		nb_collected = 0;
+		stressMusicStarted = false;
 
 
 		// Création d'une explosion
@@ -351,8 +352,8 @@ public class spaceship : MonoBehaviour {
 
 		// Lance la musique en mode accéléré
 		if (nb_collected >= 4 && !stressMusicStarted) {
-			// The flag is static, so the fast music starts once for all ships and stays set after
-			// scene loads.
+			// The flag is static, so the fast music starts once for all ships; Start clears it for
+			// each match.
 			stressMusicStarted = true;
 			GameObject.Find("music").GetComponent<AudioSource>().Stop();
 			GameObject.Find("music-fast").GetComponent<AudioSource>().Play();

@@ -15,7 +15,6 @@ public class GameTests
 	{
 		Levels.Register();
 		title_selector.NbPlayers = 4;
-		spaceship.stressMusicStarted = false;
 	}
 
 	static void Run(int frames, params KeyCode[] keys)
