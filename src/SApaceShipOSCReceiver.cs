@@ -28,33 +28,33 @@ public class SApaceShipOSCReceiver : MonoBehaviour
 {
 	public int port;
 
-	private ServerLog servers;
+	private ServerLog serverLog;
 	private int handled;
 
 	void Start () {
-		servers = new ServerLog { server = new OSCServer (port), packets = new List<OSCPacket> (), log = new List<string> () };
-		servers.server.PacketReceivedEvent += OnPacketReceived;
+		serverLog = new ServerLog { server = new OSCServer (port), packets = new List<OSCPacket> (), log = new List<string> () };
+		serverLog.server.PacketReceivedEvent += OnPacketReceived;
 	}
 
 	// Called on the server's thread.
 	void OnPacketReceived (OSCServer sender, OSCPacket packet) {
-		lock (servers.packets) {
-			servers.packets.Add (packet);
-			servers.log.Add (packet.Address + " " + string.Join (" ", packet.Data));
+		lock (serverLog.packets) {
+			serverLog.packets.Add (packet);
+			serverLog.log.Add (packet.Address + " " + string.Join (" ", packet.Data));
 		}
 	}
 
 	void Update () {
-		lock (servers.packets) {
-			if (servers.packets.Count == handled) return;
-			handled = servers.packets.Count;
-			OSCPacket newest = servers.packets [handled - 1];
+		lock (serverLog.packets) {
+			if (serverLog.packets.Count == handled) return;
+			handled = serverLog.packets.Count;
+			OSCPacket newest = serverLog.packets [handled - 1];
 			if (newest.Data.Count > 0 && (newest.Data [0] is int || newest.Data [0] is float))
 				GetComponent<spaceship> ().receiveButton = System.Convert.ToInt32 (newest.Data [0]);
 		}
 	}
 
 	void OnDestroy () {
-		servers.server.Close ();
+		serverLog.server.Close ();
 	}
 }
