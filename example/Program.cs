@@ -105,7 +105,7 @@ public static class Levels {
 
 	static void Solar () {
 		View ();
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < bodies.Length; i++) {
 			float radius = bodies [i] == "sun" ? 1 : bodies [i] == "earth" ? 0.5f : 0;
 			Make (bodies [i], bodyPlaces [i, 0], bodyPlaces [i, 1], bodies [i] == "sun" ? "sun_regular" : bodies [i], radius)
 				.AddComponent<planet> ().mass = bodyPlaces [i, 2];
