@@ -51,6 +51,7 @@ Engine.Quit ();
 public static class Levels {
 
 	static readonly string[] bodies = { "mercury", "venus", "earth", "mars", "jupiter", "saturn", "uranus", "neptune", "sun" };
+	// x, y and mass of each body.
 	static readonly float[,] bodyPlaces = { { 1.5f, -1.5f, 1 }, { 2.5f, 2, 2 }, { -3, 0, 2 }, { 4, -3, 1 }, { -5, 3.5f, 8 }, { 5.5f, 3.5f, 6 }, { -5.5f, -3.5f, 4 }, { 6.5f, -2, 4 }, { 0, 0, 30 } };
 	static readonly float[,] shipPlaces = { { -6.5f, 0 }, { 7, 0 }, { 0, 4.5f }, { 0, -4.5f } };
 	static readonly float[,] itemPlaces = { { -5, 0 }, { 5, 0 }, { 0, 3 }, { 0, -3 }, { -3, 3 }, { 3, -1 }, { -2, -2.5f }, { 3, 3.5f } };
